@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Management;
+using System.Windows.Forms;
+
+namespace eSW7
+{
+    class GetISOFiles
+    {
+        public bool CheckWIM(string wimFilePath, string wimFileName)
+        {
+            if (Directory.Exists(wimFilePath))
+            {
+                string[] fewxdirs = Directory.GetFiles(wimFilePath, wimFileName, SearchOption.TopDirectoryOnly);
+                if (fewxdirs.Length != 0)
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+            else { return false; }
+        }
+        public void checkFileexist(string FilePath, string FileName)
+        {
+            string[] fewxdirs = Directory.GetFiles(FilePath, FileName, SearchOption.TopDirectoryOnly);
+            if (fewxdirs.Length == 0)
+            {
+                // Only warns; the method returns nothing and does not stop the caller.
+                System.Windows.Forms.MessageBox.Show(FilePath + "  don't find " + FileName + " file!", "File not found", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
+                return;
+            }
+        }
+        public bool CheckEditionID(string wimFilePath, string wimFileName, string EditionID)
+        {
+            if (CheckWIM(wimFilePath, wimFileName))
+            {
+                string ffff = "";
+                // Paths are joined without a separator, so wimFilePath must already end with a
+                // backslash; see fixFilePath. Lines are concatenated with no break, so an edition
+                // ID spanning two lines still matches.
+                foreach (string s in File.ReadAllLines(wimFilePath + wimFileName))
+                {
+                    ffff += s;
+                }
+                int r = ffff.IndexOf(EditionID);
+                if (r.ToString().Equals("-1"))
+                {
+                    return false;
+                }
+                else
+                {
+                    return true;
+                }
+
+            }
+            else { return true; }
+        }
+        public string fixFilePath(string FilePath)
+        {
+            // An empty path gets a single backslash: -1 differs from -1 only when Length is
+            // nonzero, so "" becomes "\".
+            if (FilePath.LastIndexOf(@"\") != (FilePath.Length-1))
+            { FilePath = FilePath + @"\"; }
+            return FilePath;
+        }
+    }
+
+}

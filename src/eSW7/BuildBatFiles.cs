@@ -14,10 +14,8 @@ namespace eSW7
         public void buildDetectFunction(string installWimFilePath, string windowsAIKPath, string usbdiskLetter) {
             detectImageCountArguments[0] = "C:";
             detectImageCountArguments[1] = "cd \"" + windowsAIKPath + "\"";
-            // This line overwrites index 1, so the cd into the AIK folder never reaches the file.
-            // Imagex then runs from C: after line 0.
-            detectImageCountArguments[1] = "imagex /info \"" + installWimFilePath + "install.wim\" >imageindex.xml";
-            detectImageCountArguments[2] = "exit";
+            detectImageCountArguments[2] = "imagex /info \"" + installWimFilePath + "install.wim\" >imageindex.xml";
+            detectImageCountArguments[3] = "exit";
 
             // /k keeps cmd open after the environment script, so "exit" on the next line closes
             // it.

@@ -1,7 +1,11 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using DiskpartLib;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +24,82 @@ namespace eSW7.Tests
                 Assert.NotNull(form.Controls.OfType<PictureBox>().Single().BackgroundImage);
                 Assert.NotNull(Properties.Resources.Button_A);
                 Assert.IsType<Icon>(new ComponentResourceManager(typeof(Form1)).GetObject("$this.Icon"));
+            }
+        }
+
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        static object Field(Form1 form, string name) { return typeof(Form1).GetField(name, Private).GetValue(form); }
+        static void SetField(Form1 form, string name, object value) { typeof(Form1).GetField(name, Private).SetValue(form, value); }
+        static void Call(Form1 form, string name, params object[] args) { typeof(Form1).GetMethod(name, Private).Invoke(form, args); }
+
+        const string Disk = "<Win32_DiskDrive DeviceID='\\\\.\\PHYSICALDRIVE{0}' InterfaceType='USB' Caption='{1}' Size='{2}'>"
+            + "<Win32_DiskPartition DeviceID='Disk #{0}, Partition #0'><Win32_LogicalDisk Name='{3}' /></Win32_DiskPartition></Win32_DiskDrive>";
+
+        [Fact]
+        public void RefreshReplacesTheUsbListWithTheDisksNowPresent()
+        {
+            using (TempFolder folder = new TempFolder())
+            using (Form1 form = new Form1())
+            {
+                string kingston = string.Format(Disk, 2, "Kingston DataTraveler", 8011120640, "E:");
+                string sandisk = string.Format(Disk, 3, "SanDisk Cruzer", 16008609792, "F:");
+                Environment.SetEnvironmentVariable("WMI_REPOSITORY", Path.Combine(folder.Path, "wmi.xml"));
+                try
+                {
+                    File.WriteAllText("wmi.xml", "<WMI>" + kingston + sandisk + "</WMI>");
+                    Call(form, "refreshButton_Click", form, EventArgs.Empty);
+                    ComboBox combo = (ComboBox)Field(form, "ComboBox_UsbStorages");
+                    Assert.Equal(new object[] { "2: Kingston DataTraveler (E: 7.46 GB)", "3: SanDisk Cruzer (F: 14.91 GB)" }, combo.Items.Cast<object>());
+
+                    File.WriteAllText("wmi.xml", "<WMI>" + sandisk + "</WMI>");
+                    Call(form, "refreshButton_Click", form, EventArgs.Empty);
+                    Assert.Equal(new object[] { "3: SanDisk Cruzer (F: 14.91 GB)" }, combo.Items.Cast<object>());
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("WMI_REPOSITORY", null);
+                }
+            }
+        }
+
+        [Fact]
+        public void SetupVersionPicksTheFlow()
+        {
+            using (TempFolder folder = new TempFolder())
+            using (Form1 form = new Form1())
+            {
+                SetField(form, "win7dirFilePath", folder.Path);
+                File.Copy(typeof(Form1Tests).Assembly.Location, "Setup.exe");
+                Call(form, "ProductVersionCheck");
+                Assert.False((bool)Field(form, "iswin7"));
+
+                File.Copy(typeof(Form1).Assembly.Location, "Setup.exe", true);
+                Call(form, "ProductVersionCheck");
+                Assert.StartsWith("You selected dir don't find Windows 7, Windows 8.1, Windows 10 1.0.0", ((TextBox)Field(form, "statusTextBox")).Text);
+            }
+        }
+
+        [Theory]
+        [InlineData(64000000000UL, "create partition primary size=32768")]
+        [InlineData(16008609792UL, "create partition primary\n")]
+        public void CreateUsbFormatsTheStickAndGivesBackItsLetter(ulong size, string partition)
+        {
+            using (new TempFolder())
+            using (Form1 form = new Form1())
+            {
+                var disks = (System.Collections.Generic.Dictionary<int, UsbStorageInfo>)Field(form, "UsbStoragesDict");
+                disks.Clear();
+                disks.Add(4, new UsbStorageInfo(4, "Stick", "G:", size));
+                SetField(form, "usbdiskindex", 4);
+
+                Call(form, "CreateUSB");
+
+                string script = (string)Field(form, "diskpartCommand");
+                Assert.Contains(partition, script);
+                Assert.Contains("assign letter=G", script);
+                Assert.True((bool)Field(form, "createUSBdone"));
+                Assert.Equal("USB format done...", ((TextBox)Field(form, "statusTextBox")).Text);
             }
         }
     }

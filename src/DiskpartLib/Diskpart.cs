@@ -88,13 +88,17 @@ namespace DiskpartLib {
             DiskpartProcessInfo.WindowStyle = ProcessWindowStyle.Hidden;
 
             Process DiskpartProcess = new Process();
+            string Output = "";
 
             //Try diskpart.exe several times when it failed.
             for (;Times>0;Times--) {
-                DiskpartProcess = Process.Start(DiskpartProcessInfo);
-                DiskpartProcess.WaitForExit();
-                if (DiskpartProcess.ExitCode == 0)
-                    break;
+                using (DiskpartProcess = Process.Start(DiskpartProcessInfo)) {
+                    // Output is read before the wait, so a run that fills the pipe buffer can't block.
+                    Output = DiskpartProcess.StandardOutput.ReadToEnd();
+                    DiskpartProcess.WaitForExit();
+                    if (DiskpartProcess.ExitCode == 0)
+                        break;
+                }
             }
 
 
@@ -103,9 +107,7 @@ namespace DiskpartLib {
             if (File.Exists(".\\" + CommandScript)) {
                 File.Delete(".\\" + CommandScript);
             }
-            // Output is read only after the process exits. With RedirectStandardOutput, a run that
-            // fills the pipe buffer could block before exiting.
-            return DiskpartProcess.StandardOutput.ReadToEnd();
+            return Output;
         }
 
     }

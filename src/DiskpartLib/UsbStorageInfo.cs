@@ -42,7 +42,7 @@ namespace DiskpartLib {
                         Int32.Parse(drive["DeviceId"].ToString().Substring(17)),
                         drive["Caption"].ToString(),
                         LetterFound,
-                        UInt64.Parse(drive["Size"].ToString())));
+                        Convert.ToUInt64(drive["Size"])));
                 }
             }
             return ReturnStorages;

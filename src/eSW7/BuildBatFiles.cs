@@ -152,12 +152,11 @@ namespace eSW7
                 dleteFile11.Delete();
             }
             if (iswin7) {
-                // Directory.Delete with recursion throws if a folder is absent or a file is
-                // read-only. SetFileAttributes or DeleteFolder exist for the read-only case.
-                Directory.Delete("c:\\wim\\amd64\\", true);
-                Directory.Delete("c:\\wim\\x86\\", true);
-                Directory.Delete("c:\\wim\\iso\\", true);
-                Directory.Delete(USB3FileCopyPath, true);
+                // DeleteFolder clears read-only attributes first; it throws if a folder is absent.
+                DeleteFolder("c:\\wim\\amd64\\");
+                DeleteFolder("c:\\wim\\x86\\");
+                DeleteFolder("c:\\wim\\iso\\");
+                DeleteFolder(USB3FileCopyPath);
             }
         }
 

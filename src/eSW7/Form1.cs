@@ -385,13 +385,17 @@ namespace eSW7
 
                         updateUI("Building...",statusTextBox);
                         runCmdMethodThread();
-                        CreateUSB();
+                        if (wimreturn == 0)
+                            CreateUSB();
+                        else
+                            updateUI("Adding USB drivers error...",statusTextBox);
                         if( createUSBdone )
                         {
                             FiletoUSBThread();
                             this.Cursor = Cursors.Default;
                             this.progressBar1.Visible = false;
-                            statusTextBox.Text = "Finished !";
+                            if (filetousbreturn == 0)
+                                statusTextBox.Text = "Finished !";
                         }
                         // Cleanup of c:\wim runs whether or not formatting succeeded.
                         BuildBatFiles.deleteFile(windowsAIKPath, USB3FileCopyPath, eSW7FilePath, iswin7);
@@ -420,12 +424,18 @@ namespace eSW7
                             FiletoUSBThread();
                             this.Cursor = Cursors.Default;
                             progressBar1.Visible = false;
-                            statusTextBox.Text = "Finished !";
+                            if (filetousbreturn == 0)
+                                statusTextBox.Text = "Finished !";
                       }
                       BuildBatFiles.deleteFile(windowsAIKPath, USB3FileCopyPath, eSW7FilePath, iswin7);
                       BuildBatFiles.DeleteFolder("c:\\wim\\");
                       buildFlag = false;
                 }  
+                else
+                {
+                    buildIMGButton.Enabled=true;
+                    ComboBox_WimIndex.Enabled=true;
+                }
             }
         }        
       
@@ -702,6 +712,7 @@ namespace eSW7
                     Console.WriteLine("windowsAIKPath: "+windowsAIKPath);
                 }
             }
+            rk.Close();
 
         }
         private void DetectUsbStorages()
@@ -785,6 +796,8 @@ namespace eSW7
             while (counter > 0)
             {
                 proc = Process.Start(proto);
+                // Output is read before the wait, so a run that fills the pipe buffer can't block.
+                proc.StandardOutput.ReadToEnd();
                 proc.WaitForExit();
                 if (proc.ExitCode == 0)
                 {

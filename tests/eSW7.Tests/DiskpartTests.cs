@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using DiskpartLib;
 using Xunit;
 
@@ -27,6 +30,19 @@ namespace eSW7.Tests
                 Assert.Contains("fat32, label \"Boot\"", lines[6]);
                 Assert.Contains("letter E:", lines[7]);
                 Assert.Empty(Directory.GetFiles(folder.Path));
+            }
+        }
+
+        [Fact]
+        public void RunCommandReadsOutputLongerThanThePipeHolds()
+        {
+            using (new TempFolder())
+            {
+                string script = string.Concat(Enumerable.Repeat(Diskpart.BuildCommand.CleanSelectedDisk(), 2000)) + Diskpart.BuildCommand.ExitDiskpart();
+                Task<string> run = Task.Run(() => Diskpart.RunCommand(script));
+
+                Assert.True(run.Wait(TimeSpan.FromSeconds(60)));
+                Assert.EndsWith("Leaving diskpart.\n", run.Result);
             }
         }
 

@@ -1,9 +1,11 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DiskpartLib;
 using Xunit;
@@ -100,6 +102,62 @@ namespace eSW7.Tests
                 Assert.Contains("assign letter=G", script);
                 Assert.True((bool)Field(form, "createUSBdone"));
                 Assert.Equal("USB format done...", ((TextBox)Field(form, "statusTextBox")).Text);
+            }
+        }
+
+        [Fact]
+        public void FormatStepReadsDiskpartOutputLongerThanThePipeHolds()
+        {
+            using (new TempFolder())
+            using (Form1 form = new Form1())
+            {
+                File.WriteAllText(@".\Command.script", string.Concat(Enumerable.Repeat("clean\n", 2000)));
+                Task run = Task.Run(() => Call(form, "RunDiskpartCommand"));
+
+                Assert.True(run.Wait(TimeSpan.FromSeconds(60)));
+                Assert.Equal(0, Field(form, "diskpartreturn"));
+            }
+        }
+
+        static void Script(string name, int exitCode)
+        {
+            File.WriteAllText(name, "#!/bin/sh\nexit " + exitCode + "\n");
+            Process.Start("chmod", "+x " + name).WaitForExit();
+        }
+
+        [Theory]
+        [InlineData(0, 0, "Finished !")]
+        [InlineData(1, 0, "Adding USB drivers error...")]
+        [InlineData(0, 4, "Copying files error...")]
+        public void Windows7BuildStopsAtTheFirstFailedStep(int injectExit, int copyExit, string status)
+        {
+            using (TempFolder folder = new TempFolder())
+            using (Form1 form = new Form1())
+            {
+                string sources = Path.Combine("dvd", "sources\\");
+                foreach (string dir in new[] { @"C:\wim\", @"c:\wim\", @"c:\wim\amd64\", @"c:\wim\x86\", @"c:\wim\iso\", "drivers", sources })
+                    Directory.CreateDirectory(dir);
+                File.WriteAllText("LInt_disable.reg", "");
+                File.WriteAllText(Path.Combine(sources, "install.wim"), "");
+                File.WriteAllText(Path.Combine(sources, "boot.wim"), "");
+                Script("initial.bat", injectExit);
+                Script("filetousb.bat", copyExit);
+                SetField(form, "lintDisableRegFilePath", folder.Path);
+                SetField(form, "USB3FilePath", Path.Combine(folder.Path, "drivers"));
+                SetField(form, "USB3FileCopyPath", @"C:\wim\usb3driver");
+                SetField(form, "win7dirFilePath", Path.Combine(folder.Path, "dvd"));
+                var disks = (System.Collections.Generic.Dictionary<int, UsbStorageInfo>)Field(form, "UsbStoragesDict");
+                disks.Clear();
+                disks.Add(4, new UsbStorageInfo(4, "Stick", "G:", 16008609792));
+                SetField(form, "usbdiskindex", 4);
+                ComboBox images = (ComboBox)Field(form, "ComboBox_WimIndex");
+                images.Items.Add("1: ULTIMATE (amd64)");
+                images.SelectedIndex = 0;
+
+                Call(form, "buildIMGButton_Click", form, EventArgs.Empty);
+
+                Assert.Equal(status, ((TextBox)Field(form, "statusTextBox")).Text);
+                Assert.Equal(injectExit == 0, ((string)Field(form, "diskpartCommand")).Length > 0);
             }
         }
     }

@@ -18,6 +18,7 @@ namespace eSW7.Tests
   <Win32_DiskDrive DeviceID='\\.\PHYSICALDRIVE13' InterfaceType='USB' Caption='SanDisk Cruzer' Size='16008609792'>
     <Win32_DiskPartition DeviceID='Disk #13, Partition #0' />
   </Win32_DiskDrive>
+  <Win32_DiskDrive DeviceID='\\.\PHYSICALDRIVE3' InterfaceType='USB' Caption='Card Reader' />
 </WMI>";
 
         [Fact]
@@ -30,7 +31,7 @@ namespace eSW7.Tests
                 try
                 {
                     var disks = UsbStorageInfo.GetUsbStorages();
-                    Assert.Equal(new[] { "2 Kingston DataTraveler E: 8011120640", "13 SanDisk Cruzer  16008609792" },
+                    Assert.Equal(new[] { "2 Kingston DataTraveler E: 8011120640", "13 SanDisk Cruzer  16008609792", "3 Card Reader  0" },
                         disks.Select(d => d.DiskIndex + " " + d.Caption + " " + d.Letter + " " + d.Size));
                 }
                 finally

@@ -82,6 +82,15 @@ namespace eSW7.Tests
             }
         }
 
+        // Puts a stick with letter G: in the USB list as disk 4 and selects it.
+        static void SelectStick(Form1 form, ulong size)
+        {
+            var disks = (System.Collections.Generic.Dictionary<int, UsbStorageInfo>)Field(form, "UsbStoragesDict");
+            disks.Clear();
+            disks.Add(4, new UsbStorageInfo(4, "Stick", "G:", size));
+            SetField(form, "usbdiskindex", 4);
+        }
+
         [Theory]
         [InlineData(64000000000UL, "create partition primary size=32768")]
         [InlineData(16008609792UL, "create partition primary\n")]
@@ -90,10 +99,7 @@ namespace eSW7.Tests
             using (new TempFolder())
             using (Form1 form = new Form1())
             {
-                var disks = (System.Collections.Generic.Dictionary<int, UsbStorageInfo>)Field(form, "UsbStoragesDict");
-                disks.Clear();
-                disks.Add(4, new UsbStorageInfo(4, "Stick", "G:", size));
-                SetField(form, "usbdiskindex", 4);
+                SelectStick(form, size);
 
                 Call(form, "CreateUSB");
 
@@ -146,10 +152,7 @@ namespace eSW7.Tests
                 SetField(form, "USB3FilePath", Path.Combine(folder.Path, "drivers"));
                 SetField(form, "USB3FileCopyPath", @"C:\wim\usb3driver");
                 SetField(form, "win7dirFilePath", Path.Combine(folder.Path, "dvd"));
-                var disks = (System.Collections.Generic.Dictionary<int, UsbStorageInfo>)Field(form, "UsbStoragesDict");
-                disks.Clear();
-                disks.Add(4, new UsbStorageInfo(4, "Stick", "G:", 16008609792));
-                SetField(form, "usbdiskindex", 4);
+                SelectStick(form, 16008609792);
                 ComboBox images = (ComboBox)Field(form, "ComboBox_WimIndex");
                 images.Items.Add("1: ULTIMATE (amd64)");
                 images.SelectedIndex = 0;

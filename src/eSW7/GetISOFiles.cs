@@ -11,8 +11,8 @@ namespace eSW7
         {
             if (Directory.Exists(wimFilePath))
             {
-                string[] fewxdirs = Directory.GetFiles(wimFilePath, wimFileName, SearchOption.TopDirectoryOnly);
-                if (fewxdirs.Length != 0)
+                string[] files = Directory.GetFiles(wimFilePath, wimFileName, SearchOption.TopDirectoryOnly);
+                if (files.Length != 0)
                 {
                     return true;
                 }
@@ -25,8 +25,8 @@ namespace eSW7
         }
         public void checkFileexist(string FilePath, string FileName)
         {
-            string[] fewxdirs = Directory.GetFiles(FilePath, FileName, SearchOption.TopDirectoryOnly);
-            if (fewxdirs.Length == 0)
+            string[] files = Directory.GetFiles(FilePath, FileName, SearchOption.TopDirectoryOnly);
+            if (files.Length == 0)
             {
                 // Only warns; the method returns nothing and does not stop the caller.
                 System.Windows.Forms.MessageBox.Show(FilePath + "  don't find " + FileName + " file!", "File not found", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
@@ -37,15 +37,15 @@ namespace eSW7
         {
             if (CheckWIM(wimFilePath, wimFileName))
             {
-                string ffff = "";
+                string text = "";
                 // Paths are joined without a separator, so wimFilePath must already end with a
                 // backslash; see fixFilePath. Lines are concatenated with no break, so an edition
                 // ID spanning two lines still matches.
                 foreach (string s in File.ReadAllLines(wimFilePath + wimFileName))
                 {
-                    ffff += s;
+                    text += s;
                 }
-                int r = ffff.IndexOf(EditionID);
+                int r = text.IndexOf(EditionID);
                 if (r.ToString().Equals("-1"))
                 {
                     return false;

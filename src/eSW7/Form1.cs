@@ -731,7 +731,7 @@ namespace eSW7
 
         private void Form1_Load(object sender, System.EventArgs e)
         {
-            label5.Text = string.Format("Ver. " + Assembly.GetExecutingAssembly().GetName().Version.Major + "." + Assembly.GetExecutingAssembly().GetName().Version.Minor + "." + Assembly.GetExecutingAssembly().GetName().Version.Build + "." + Assembly.GetExecutingAssembly().GetName().Version.Revision);
+            label5.Text = "Ver. " + Assembly.GetExecutingAssembly().GetName().Version.Major + "." + Assembly.GetExecutingAssembly().GetName().Version.Minor + "." + Assembly.GetExecutingAssembly().GetName().Version.Build + "." + Assembly.GetExecutingAssembly().GetName().Version.Revision;
             createDir();
 
             loadFilePath();

@@ -46,7 +46,7 @@ namespace eSW7
                     text += s;
                 }
                 int r = text.IndexOf(EditionID);
-                if (r.ToString().Equals("-1"))
+                if (r == -1)
                 {
                     return false;
                 }

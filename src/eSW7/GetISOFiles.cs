@@ -60,8 +60,7 @@ namespace eSW7
         }
         public string fixFilePath(string FilePath)
         {
-            // An empty path gets a single backslash: -1 differs from -1 only when Length is
-            // nonzero, so "" becomes "\".
+            // An empty path stays empty: LastIndexOf then gives -1, which equals Length-1.
             if (FilePath.LastIndexOf(@"\") != (FilePath.Length-1))
             { FilePath = FilePath + @"\"; }
             return FilePath;
